@@ -230,7 +230,7 @@ public class CarSelectScreen : IScreen {
 		
 		for(int i = 0; i < _carCameraUI.carList.instantiatedListCount; ++i) {
 			GameObject car = _carCameraUI.carList.GetCarFromInstantiatedList(i);
-			if(car.name.Replace("(Clone)", string.Empty) == carName) {
+			if(car.name.Replace("(Clone)", string.Empty) == carName.Replace("(Clone)", string.Empty)) {
 				carIndex = i;
 				selectedCar = car;
 				break;

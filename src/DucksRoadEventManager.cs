@@ -116,7 +116,7 @@ public class DucksRoadEventManager : RoadEventManagerAbstract
         // Left spawns on the left edge facing +90 degrees yaw, Right on the right edge facing -90,
         // so each duck walks toward the other side.
         duck.transform.position = new Vector3((int)startPos * offsetToCenter, 0, z);
-        duck.transform.rotation = Quaternion.Euler(0, (int)startPos * 90, 0);
+        duck.transform.rotation = Quaternion.Euler(0, -(int)startPos * 90, 0);
 
         // Despite the name this is seconds until the player reaches the duck, e.g. 300 m ahead at
         // 30 m/s gives 10.

@@ -34,6 +34,7 @@ public class FreeGiftScreen : IScreen
 	private void Awake() {
 
 		UIEventListener.Get(touchAreaGetGift).onClick += onTouchAreaGetGiftClick;
+		UIEventListener.Get(touchAreaStopAnimation).onClick += go => StopAnimationAndCollectGift();
 	}
 
 	private void CollectGift() {

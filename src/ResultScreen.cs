@@ -59,6 +59,9 @@ public class ResultScreen : IScreen {
 	[SerializeField]
 	private GameObject[] notCompleteGO;
 
+	[SerializeField]
+	private ResultScreenButtonManager buttonManager;
+
 	private string remainTextFormat;
 
 	private string completeTextFormat;
@@ -92,14 +95,15 @@ public class ResultScreen : IScreen {
 		bool isBestResult = GamePlay.isBestResult;
 		string text = SingletonMonoBehaviour<PlayerProfile>.instance.TopScore.ToString();
 		if (isBestResult) {
-			sound.PlaySound(SoundEffect.MenuNewBestAppear);
-			sound.PlaySound(SoundEffect.MenuClickShare);
+			SoundManager.instance.PlaySfx2D(SoundEffect.MenuNewBestAppear);
+			SoundManager.instance.PlaySfx2D(SoundEffect.MenuClickShare);
 		}
 		bestResultRoot.SetActive(isBestResult);
 		normalResultRoot.SetActive(!isBestResult);
 		scoreTxt.text = num.ToString();
 		topScoreTxt.text = text;
 		bestScoreOnBestResultLabel.text = text;
+		buttonManager.ActivateTopButton(!isBestResult);
 		RepaintTotalDistance();
 	}
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// Screens that buttons name; MainAndRestart is Main after a game restart.
+/// </summary>
+public enum ScreenType
+{
+    Main,
+    MainAndRestart,
+    NoVideo
+}

@@ -1,0 +1,8 @@
+public enum WidgetWarningType
+{
+    Tank,
+    Galaxy,
+    Ducks,
+    Pill,
+    Muffin
+}

@@ -1,0 +1,294 @@
+// Replacement for NGUI's widgets, buttons, toggles, event delegates, grid, scroll view and tweener (not NGUI's code): only what the project calls.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>Base of the drawn widgets: a tint colour.</summary>
+public class UIWidget : MonoBehaviour
+{
+    [SerializeField] private Color mColor = Color.white;
+
+    public Color color { get { return mColor; } set { mColor = value; } }
+    public float alpha { get { return mColor.a; } set { mColor.a = value; } }
+}
+
+public class UILabel : UIWidget
+{
+    [SerializeField] private string mText = "";
+
+    public string text { get { return mText; } set { mText = value ?? ""; } }
+}
+
+public class UISprite : UIWidget
+{
+    [SerializeField] private string mSpriteName;
+    [SerializeField] private float mFillAmount = 1f;
+
+    public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+    public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+}
+
+public class UITexture : UIWidget
+{
+    [SerializeField] private Texture mTexture;
+
+    public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+}
+
+/// <summary>A callback: either a code delegate (not serialized) or a method name on a target (serialized, as scene files wire it).</summary>
+[Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
+    [SerializeField] private string mParameter;
+    [NonSerialized] private Callback mCallback;
+
+    public EventDelegate() { }
+    public EventDelegate(Callback call) { mCallback = call; }
+    public EventDelegate(MonoBehaviour target, string methodName, string parameter = null) { mTarget = target; mMethodName = methodName; mParameter = parameter; }
+
+    public MonoBehaviour target { get { return mTarget; } }
+    public string methodName { get { return mMethodName; } }
+
+    public bool isValid
+    {
+        get
+        {
+            if (mCallback != null) return !(mCallback.Target is UnityEngine.Object o) || o;
+            return mTarget && !string.IsNullOrEmpty(mMethodName);
+        }
+    }
+
+    /// <summary>Runs the callback; false if there was nothing valid to run.</summary>
+    public bool Execute()
+    {
+        if (!isValid) return false;
+        if (mCallback != null) { mCallback(); return true; }
+        var m = FindMethod(mTarget.GetType(), mMethodName, mParameter != null);
+        if (m == null)
+        {
+            Debug.LogError("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + "()");
+            return false;
+        }
+        var ps = m.GetParameters();
+        var args = new object[ps.Length];
+        for (int i = 0; i < ps.Length; i++)
+            args[i] = i > 0 ? ps[i].DefaultValue : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, mParameter) : Convert.ChangeType(mParameter, ps[0].ParameterType);
+        try { m.Invoke(mTarget, args); }
+        catch (TargetInvocationException e)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        return true;
+    }
+
+    static MethodInfo FindMethod(Type type, string name, bool withParameter)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (; type != null; type = type.BaseType)
+            foreach (var m in type.GetMethods(flags))
+                if (m.Name == name && !m.IsGenericMethod && (withParameter ? m.GetParameters().Length > 0 && m.GetParameters()[0].ParameterType == typeof(string) : m.GetParameters().Length == 0)) return m;
+        return null;
+    }
+
+    /// <summary>Runs each delegate of the list; the list may change while it runs.</summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        for (int i = 0; i < list.Count; i++)
+        {
+            var d = list[i];
+            if (d != null) d.Execute();
+        }
+    }
+
+    public override string ToString()
+    {
+        if (mCallback != null) return mCallback.Method.Name;
+        return mTarget ? mTarget.GetType().Name + "/" + mMethodName : "[delegate]";
+    }
+}
+
+/// <summary>Runs onClick when the object is tapped (the "OnClick" message).</summary>
+public class UIButton : MonoBehaviour
+{
+    public static UIButton current;
+
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    public bool isEnabled { get { return enabled; } set { enabled = value; } }
+
+    private void OnClick()
+    {
+        if (!isEnabled || !gameObject.activeInHierarchy) return;
+        var previous = current;
+        current = this;
+        try { EventDelegate.Execute(onClick); }
+        finally { current = previous; }
+    }
+}
+
+/// <summary>A checkbox, or a radio button when group is non-zero (turning one on turns the others of its group off).</summary>
+public class UIToggle : MonoBehaviour
+{
+    public static UIToggle current;
+
+    public int group;
+    public bool startsActive;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    public bool value
+    {
+        get { return startsActive; }
+        set
+        {
+            if (startsActive == value) return;
+            if (value && group != 0)
+                foreach (var other in FindObjectsOfType<UIToggle>())
+                    if (other != this && other.group == group && other.isActiveAndEnabled) other.value = false;
+            startsActive = value;
+            var previous = current;
+            current = this;
+            try { EventDelegate.Execute(onChange); }
+            finally { current = previous; }
+        }
+    }
+
+    private void OnClick()
+    {
+        if (!enabled || !gameObject.activeInHierarchy) return;
+        value = group != 0 || !value;
+    }
+}
+
+/// <summary>Code-side tap and press handlers on any object.</summary>
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+
+    public VoidDelegate onClick;
+    public BoolDelegate onPress;
+
+    public static UIEventListener Get(GameObject go)
+    {
+        var listener = go.GetComponent<UIEventListener>();
+        if (listener == null) listener = go.AddComponent<UIEventListener>();
+        return listener;
+    }
+
+    private void OnClick() { if (onClick != null) onClick(gameObject); }
+    private void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+}
+
+/// <summary>The scroll offset is the transform's local position.</summary>
+public class UIScrollView : MonoBehaviour
+{
+    public void MoveRelative(Vector3 relative) { transform.localPosition = transform.localPosition + relative; }
+}
+
+/// <summary>Lays out its active children in a row, cellWidth apart, in child order.</summary>
+public class UIGrid : MonoBehaviour
+{
+    public float cellWidth = 200f;
+    public float cellHeight = 200f;
+
+    public void Reposition()
+    {
+        int i = 0;
+        foreach (Transform child in transform)
+        {
+            if (!child.gameObject.activeSelf) continue;
+            child.localPosition = new Vector3(i * cellWidth, 0f, child.localPosition.z);
+            i++;
+        }
+    }
+}
+
+/// <summary>Snaps the parent scroll view so that the child of this object nearest the centre sits at the centre.</summary>
+public class UICenterOnChild : MonoBehaviour
+{
+    public GameObject centeredObject;
+
+    public void Recenter()
+    {
+        var scrollView = GetComponentInParent<UIScrollView>();
+        if (scrollView == null) return;
+        var view = scrollView.transform;
+        Transform nearest = null;
+        float nearestX = 0f, best = float.MaxValue;
+        foreach (Transform child in transform)
+        {
+            if (!child.gameObject.activeSelf) continue;
+            float x = OffsetInView(child, view);
+            float d = Mathf.Abs(x + view.localPosition.x);
+            if (d < best) { best = d; nearest = child; nearestX = x; }
+        }
+        if (nearest == null) return;
+        var p = view.localPosition;
+        view.localPosition = new Vector3(-nearestX, p.y, p.z);
+        centeredObject = nearest.gameObject;
+    }
+
+    /// <summary>The child's x in the scroll view's own space (local offsets summed up to it).</summary>
+    static float OffsetInView(Transform t, Transform view)
+    {
+        float x = 0f;
+        for (; t != null && t != view; t = t.parent) x += t.localPosition.x;
+        return x;
+    }
+}
+
+/// <summary>Base of tweens: while enabled, moves tweenFactor towards its end over duration seconds, then stops and runs onFinished.</summary>
+public abstract class UITweener : MonoBehaviour
+{
+    public static UITweener current;
+
+    public float duration = 1f;
+    public bool ignoreTimeScale = true;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+    private float mFactor;
+    private float mDirection = 1f;
+
+    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
+
+    public void PlayForward() { Play(true); }
+    public void PlayReverse() { Play(false); }
+    public void Play(bool forward) { mDirection = forward ? 1f : -1f; enabled = true; }
+
+    public void ResetToBeginning()
+    {
+        mFactor = mDirection > 0 ? 0f : 1f;
+        Sample(mFactor, false);
+    }
+
+    public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
+
+    protected abstract void OnUpdate(float factor, bool isFinished);
+
+    private void Update()
+    {
+        float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        mFactor += duration > 0f ? mDirection * dt / duration : mDirection;
+        bool finished = mDirection > 0 ? mFactor >= 1f - 1e-5f : mFactor <= 1e-5f;
+        mFactor = finished ? (mDirection > 0 ? 1f : 0f) : Mathf.Clamp01(mFactor);
+        Sample(mFactor, finished);
+        if (!finished) return;
+        enabled = false;
+        var previous = current;
+        current = this;
+        try { EventDelegate.Execute(onFinished); }
+        finally { current = previous; }
+    }
+}
+
+/// <summary>An animated colour (the animator writes it).</summary>
+public class AnimatedColor : MonoBehaviour
+{
+    public Color color = Color.white;
+}

@@ -1,0 +1,141 @@
+// Stand-in for UnityEngine's Mesh and MeshFilter (not the engine's code): only what the project calls.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Mesh : Object
+    {
+        Vector3[] _vertices = new Vector3[0], _normals = new Vector3[0];
+        Vector2[] _uv = new Vector2[0], _uv2 = new Vector2[0];
+        Color32[] _colors32 = new Color32[0];
+        readonly List<int[]> _submeshes = new List<int[]> { new int[0] };
+        Bounds _bounds;
+
+        public Mesh() { name = ""; }
+
+        /// <summary>Setting vertices of another count drops the other vertex channels, and recomputes the bounds.</summary>
+        public Vector3[] vertices
+        {
+            get { return Copy(_vertices); }
+            set
+            {
+                _vertices = Copy(value) ?? new Vector3[0];
+                int n = _vertices.Length;
+                if (_normals.Length != n) _normals = new Vector3[0];
+                if (_uv.Length != n) _uv = new Vector2[0];
+                if (_uv2.Length != n) _uv2 = new Vector2[0];
+                if (_colors32.Length != n) _colors32 = new Color32[0];
+                RecalculateBounds();
+            }
+        }
+        public Vector3[] normals { get { return Copy(_normals); } set { _normals = Channel(value, "normals") ?? _normals; } }
+        public Vector2[] uv { get { return Copy(_uv); } set { _uv = Channel(value, "uv") ?? _uv; } }
+        public Vector2[] uv2 { get { return Copy(_uv2); } set { _uv2 = Channel(value, "uv2") ?? _uv2; } }
+        public Color32[] colors32 { get { return Copy(_colors32); } set { _colors32 = Channel(value, "colors32") ?? _colors32; } }
+        public int vertexCount { get { return _vertices.Length; } }
+
+        public int subMeshCount
+        {
+            get { return _submeshes.Count; }
+            set
+            {
+                if (value < 0) throw new ArgumentException("subMeshCount can't be negative");
+                while (_submeshes.Count > value) _submeshes.RemoveAt(_submeshes.Count - 1);
+                while (_submeshes.Count < value) _submeshes.Add(new int[0]);
+            }
+        }
+
+        public int[] GetTriangles(int submesh)
+        {
+            if (submesh < 0 || submesh >= _submeshes.Count) throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds.");
+            return Copy(_submeshes[submesh]);
+        }
+
+        public void SetTriangles(int[] triangles, int submesh)
+        {
+            if (submesh < 0 || submesh >= _submeshes.Count) { Debug.LogError("Failed setting triangles. Submesh index is out of bounds."); return; }
+            triangles = triangles ?? new int[0];
+            if (triangles.Length % 3 != 0) { Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3."); return; }
+            foreach (var i in triangles)
+                if (i < 0 || i >= _vertices.Length) { Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices."); return; }
+            _submeshes[submesh] = Copy(triangles);
+        }
+
+        /// <summary>All submeshes' indices; setting makes the mesh one submesh.</summary>
+        public int[] triangles
+        {
+            get { var all = new List<int>(); foreach (var s in _submeshes) all.AddRange(s); return all.ToArray(); }
+            set { subMeshCount = 1; SetTriangles(value, 0); }
+        }
+
+        public Bounds bounds { get { return _bounds; } set { _bounds = value; } }
+
+        public void RecalculateBounds()
+        {
+            if (_vertices.Length == 0) { _bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
+            var b = new Bounds(_vertices[0], Vector3.zero);
+            foreach (var v in _vertices) b.Encapsulate(v);
+            _bounds = b;
+        }
+
+        /// <summary>The stand-in keeps the data readable whatever markNoLongerReadable says, so tests can compare.</summary>
+        public void UploadMeshData(bool markNoLongerReadable) { }
+
+        public void Clear()
+        {
+            _vertices = new Vector3[0]; _normals = new Vector3[0];
+            _uv = new Vector2[0]; _uv2 = new Vector2[0]; _colors32 = new Color32[0];
+            _submeshes.Clear(); _submeshes.Add(new int[0]);
+            RecalculateBounds();
+        }
+
+        internal Mesh Duplicate()
+        {
+            var m = new Mesh { name = name, hideFlags = hideFlags };
+            m._vertices = Copy(_vertices); m._normals = Copy(_normals); m._uv = Copy(_uv); m._uv2 = Copy(_uv2);
+            m._colors32 = Copy(_colors32); m._bounds = _bounds;
+            m._submeshes.Clear();
+            foreach (var s in _submeshes) m._submeshes.Add(Copy(s));
+            return m;
+        }
+
+        T[] Channel<T>(T[] value, string what)
+        {
+            if (value == null) return new T[0];
+            if (value.Length != 0 && value.Length != _vertices.Length)
+            {
+                Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+                return null;
+            }
+            return Copy(value);
+        }
+
+        static T[] Copy<T>(T[] a) { return a == null ? null : (T[])a.Clone(); }
+    }
+
+    public class MeshFilter : Component
+    {
+        [SerializeField] private Mesh m_Mesh;
+        private Mesh _instance;
+
+        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+
+        /// <summary>As in Unity: the first read copies the shared mesh into one owned by this filter.</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_Mesh == null) return null;
+                if (!ReferenceEquals(m_Mesh, _instance))
+                {
+                    _instance = m_Mesh.Duplicate();
+                    _instance.name = m_Mesh.name + " Instance";
+                    m_Mesh = _instance;
+                }
+                return m_Mesh;
+            }
+            set { m_Mesh = value; _instance = value; }
+        }
+    }
+}
