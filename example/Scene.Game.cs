@@ -22,6 +22,7 @@ public static partial class Scene
         Set(gamePlay, "_trafficSpawnGrid", Add<UniformSpawnGrid>("TrafficSpawnGrid"));
         Set(gamePlay, "_trafficPrefabs", new List<Traffic> { TrafficCar("Sedan", 15), TrafficCar("Van", 12), TrafficCar("Bus", 10) });
         Set(gamePlay, "_trafficCount", 10);
+        Set(gamePlay, "_trafficDistance", 150f);
         Set(gamePlay, "_roadEvents", roadEvents);
         Set(gamePlay, "_delayBetweenRoadEvents", 5f);
     }

@@ -92,6 +92,7 @@ public static partial class Scene
         Set(container, "button", button);
         Set(container, "animator", container.GetComponent<Animator>());
         var fx = Obj(slot + "Flash", container.transform, typeof(Animator), typeof(AnimationFinishedEvent)).GetComponent<Animator>();
+        fx.events.Add(new AnimatorEvent { message = "AnimationFinished" });
         Set(container, "animatorBkgFX", fx);
         var b = button.transform;
         var prize = Add<ResultScreenButtonWinPrize>(slot + "WinPrize", b);

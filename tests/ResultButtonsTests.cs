@@ -80,6 +80,10 @@ public class ResultButtonsTests
         PlayerProfile.instance.ChangeDonuts(200);
         Engine.Frame();
         Assert.Equal("WinPrize,FreeGiftEnable,EarnVideo", Slots());
+        // The swap flashes the slot's background, which hides itself when its animation ends.
+        Assert.NotNull(Scene.Find("MiddleFlash"));
+        Scene.Wait(0.3f);
+        Assert.Null(Scene.Find("MiddleFlash"));
         Assert.True(Scene.Click("TopSlot"));
     }
 }

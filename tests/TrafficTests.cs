@@ -42,7 +42,7 @@ public class TrafficTests
         foreach (var car in cars)
         {
             Vector3 p = car.transform.position;
-            float place = (p.z - 40) / 5;
+            float place = (p.z - 150) / 5;
             Assert.Equal(Mathf.Round(place), place);
             Assert.InRange(place, 0, 59);
             perLane[p.x] = perLane.TryGetValue(p.x, out int n) ? n + 1 : 1;

@@ -19,7 +19,7 @@ namespace UnityEngine
         public float length { get { return stateLength; } }
     }
 
-    /// <summary>Stand-in for a clip's animation event: sent when the state started by setting parameter to value reaches its end.</summary>
+    /// <summary>Stand-in for a clip's animation event: sent when the state started by setting parameter to value (or, with no parameter, the default state) reaches its end.</summary>
     [Serializable]
     public class AnimatorEvent
     {
@@ -119,10 +119,17 @@ namespace UnityEngine
             _stateTime = Math.Min(float.MaxValue, _stateTime + Math.Max(0, deltaTime * speed));
             if (_stateEnded || _stateTime < stateLength) return;
             _stateEnded = true;
-            if (_stateParameter == null) return;
             foreach (var e in events.ToArray())
-                if (e != null && e.parameter == _stateParameter && e.value == _stateValue && !string.IsNullOrEmpty(e.message))
+                if (e != null && (string.IsNullOrEmpty(e.parameter) ? _stateParameter == null : e.parameter == _stateParameter && e.value == _stateValue) && !string.IsNullOrEmpty(e.message))
                     gameObject.SendMessage(e.message, null, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>As the engine does, an animator enabled again starts over in its default state.</summary>
+        protected internal override void EngineEnable()
+        {
+            _stateParameter = null;
+            _stateTime = 0;
+            _stateEnded = false;
         }
 
         protected internal override void EngineUpdate(float deltaTime)

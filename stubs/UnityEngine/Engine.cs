@@ -114,6 +114,7 @@ namespace UnityEngine
         internal static void Enable(Behaviour b)
         {
             b.enabledCalled = true;
+            b.EngineEnable();
             if (b is MonoBehaviour) Call(b, "OnEnable", null);
         }
 

@@ -215,6 +215,9 @@ namespace UnityEngine
         }
         public bool isActiveAndEnabled { get { return m_Enabled && go && go.activeInHierarchy; } }
 
+        /// <summary>What the engine itself does for this component when it is enabled (animators restart).</summary>
+        internal protected virtual void EngineEnable() { }
+
         /// <summary>What the engine itself does for this component each frame (animators, tweens).</summary>
         internal protected virtual void EngineUpdate(float deltaTime) { }
     }
