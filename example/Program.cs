@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: builds the scene, runs frames and reads commands from standard input until its end:
-/// click NAME, key NAME, wait SECONDS.
+/// click NAME, drag NAME DX, key NAME, wait SECONDS.
 /// </summary>
 public static class Program
 {
@@ -34,6 +34,13 @@ public static class Program
                         Console.WriteLine("nothing to tap: " + arg);
                     }
                     break;
+                case "drag":
+                    var drag = arg.Split(' ');
+                    if (!Scene.Drag(drag[0], float.Parse(drag[1], CultureInfo.InvariantCulture)))
+                    {
+                        Console.WriteLine("nothing to drag: " + drag[0]);
+                    }
+                    break;
                 case "key":
                     Scene.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                     break;
@@ -41,7 +48,7 @@ public static class Program
                     Scene.Wait(float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
                 default:
-                    Console.WriteLine("commands: click NAME, key NAME, wait SECONDS");
+                    Console.WriteLine("commands: click NAME, drag NAME DX, key NAME, wait SECONDS");
                     continue;
             }
             Console.WriteLine("   labels: " + string.Join(" | ", Scene.Labels()));

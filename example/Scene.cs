@@ -94,6 +94,21 @@ public static partial class Scene
         return true;
     }
 
+    /// <summary>
+    /// A drag of the active object of that name, sideways by dx, as the UI delivers it.
+    /// </summary>
+    public static bool Drag(string name, float dx)
+    {
+        var go = Find(name);
+        if (!go)
+        {
+            return false;
+        }
+        go.SendMessage("OnDrag", new Vector2(dx, 0));
+        Engine.Frame();
+        return true;
+    }
+
     public static void Key(KeyCode key)
     {
         Engine.keysDown = new[] { key };

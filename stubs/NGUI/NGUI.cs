@@ -188,7 +188,13 @@ public class UIEventListener : MonoBehaviour
 /// <summary>The scroll offset is the transform's local position.</summary>
 public class UIScrollView : MonoBehaviour
 {
-    public void MoveRelative(Vector3 relative) { transform.localPosition = transform.localPosition + relative; }
+    /// <summary>A drag moves the view sideways; on release it centres on the nearest child.</summary>
+    void OnDrag(Vector2 delta)
+    {
+        transform.localPosition = transform.localPosition + new Vector3(delta.x, 0, 0);
+        var center = GetComponentInChildren<UICenterOnChild>();
+        if (center != null) center.Recenter();
+    }
 }
 
 /// <summary>Lays out its active children in a row, cellWidth apart, in child order.</summary>
