@@ -4,14 +4,8 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>Base of the drawn widgets: a tint colour.</summary>
-public class UIWidget : MonoBehaviour
-{
-    [SerializeField] private Color mColor = Color.white;
-
-    public Color color { get { return mColor; } set { mColor = value; } }
-    public float alpha { get { return mColor.a; } set { mColor.a = value; } }
-}
+/// <summary>Base of the drawn widgets.</summary>
+public class UIWidget : MonoBehaviour { }
 
 public class UILabel : UIWidget
 {
@@ -22,10 +16,8 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    [SerializeField] private string mSpriteName;
     [SerializeField] private float mFillAmount = 1f;
 
-    public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
     public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 }
 
@@ -47,12 +39,8 @@ public class EventDelegate
     [SerializeField] private string mParameter;
     [NonSerialized] private Callback mCallback;
 
-    public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
     public EventDelegate(MonoBehaviour target, string methodName, string parameter = null) { mTarget = target; mMethodName = methodName; mParameter = parameter; }
-
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mMethodName; } }
 
     public bool isValid
     {
@@ -77,7 +65,7 @@ public class EventDelegate
         var ps = m.GetParameters();
         var args = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++)
-            args[i] = i > 0 ? ps[i].DefaultValue : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, mParameter) : Convert.ChangeType(mParameter, ps[0].ParameterType);
+            args[i] = i > 0 ? ps[i].DefaultValue : mParameter;
         try { m.Invoke(mTarget, args); }
         catch (TargetInvocationException e)
         {
@@ -105,38 +93,23 @@ public class EventDelegate
             if (d != null) d.Execute();
         }
     }
-
-    public override string ToString()
-    {
-        if (mCallback != null) return mCallback.Method.Name;
-        return mTarget ? mTarget.GetType().Name + "/" + mMethodName : "[delegate]";
-    }
 }
 
 /// <summary>Runs onClick when the object is tapped (the "OnClick" message).</summary>
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
-
     public List<EventDelegate> onClick = new List<EventDelegate>();
-
-    public bool isEnabled { get { return enabled; } set { enabled = value; } }
 
     private void OnClick()
     {
-        if (!isEnabled || !gameObject.activeInHierarchy) return;
-        var previous = current;
-        current = this;
-        try { EventDelegate.Execute(onClick); }
-        finally { current = previous; }
+        if (!enabled || !gameObject.activeInHierarchy) return;
+        EventDelegate.Execute(onClick);
     }
 }
 
 /// <summary>A checkbox, or a radio button when group is non-zero (turning one on turns the others of its group off).</summary>
 public class UIToggle : MonoBehaviour
 {
-    public static UIToggle current;
-
     public int group;
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -151,10 +124,7 @@ public class UIToggle : MonoBehaviour
                 foreach (var other in FindObjectsOfType<UIToggle>())
                     if (other != this && other.group == group && other.isActiveAndEnabled) other.value = false;
             startsActive = value;
-            var previous = current;
-            current = this;
-            try { EventDelegate.Execute(onChange); }
-            finally { current = previous; }
+            EventDelegate.Execute(onChange);
         }
     }
 
@@ -165,7 +135,7 @@ public class UIToggle : MonoBehaviour
     }
 }
 
-/// <summary>Code-side tap and press handlers on any object.</summary>
+/// <summary>Code-side tap and press handlers on any object; only taps (the "OnClick" message) are raised.</summary>
 public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
@@ -182,7 +152,6 @@ public class UIEventListener : MonoBehaviour
     }
 
     private void OnClick() { if (onClick != null) onClick(gameObject); }
-    private void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 }
 
 /// <summary>The scroll offset is the transform's local position.</summary>
@@ -201,7 +170,6 @@ public class UIScrollView : MonoBehaviour
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
 
     public void Reposition()
     {
@@ -218,8 +186,6 @@ public class UIGrid : MonoBehaviour
 /// <summary>Snaps the parent scroll view so that the child of this object nearest the centre sits at the centre.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
-    public GameObject centeredObject;
-
     public void Recenter()
     {
         var scrollView = GetComponentInParent<UIScrollView>();
@@ -237,7 +203,6 @@ public class UICenterOnChild : MonoBehaviour
         if (nearest == null) return;
         var p = view.localPosition;
         view.localPosition = new Vector3(-nearestX, p.y, p.z);
-        centeredObject = nearest.gameObject;
     }
 
     /// <summary>The child's x in the scroll view's own space (local offsets summed up to it).</summary>
@@ -249,47 +214,31 @@ public class UICenterOnChild : MonoBehaviour
     }
 }
 
-/// <summary>Base of tweens: while enabled, moves tweenFactor towards its end over duration seconds, then stops and runs onFinished.</summary>
+/// <summary>Base of tweens: while enabled, moves tweenFactor towards 1 over duration seconds, then stops and runs onFinished.</summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public static UITweener current;
-
     public float duration = 1f;
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private float mFactor;
-    private float mDirection = 1f;
 
     public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-    public void Play(bool forward) { mDirection = forward ? 1f : -1f; enabled = true; }
-
-    public void ResetToBeginning()
-    {
-        mFactor = mDirection > 0 ? 0f : 1f;
-        Sample(mFactor, false);
-    }
-
-    public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }
+    public void PlayForward() { enabled = true; }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
     private void Update()
     {
         float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        mFactor += duration > 0f ? mDirection * dt / duration : mDirection;
-        bool finished = mDirection > 0 ? mFactor >= 1f - 1e-5f : mFactor <= 1e-5f;
-        mFactor = finished ? (mDirection > 0 ? 1f : 0f) : Mathf.Clamp01(mFactor);
-        Sample(mFactor, finished);
+        mFactor += duration > 0f ? dt / duration : 1f;
+        bool finished = mFactor >= 1f - 1e-5f;
+        mFactor = finished ? 1f : Mathf.Clamp01(mFactor);
+        OnUpdate(mFactor, finished);
         if (!finished) return;
         enabled = false;
-        var previous = current;
-        current = this;
-        try { EventDelegate.Execute(onFinished); }
-        finally { current = previous; }
+        EventDelegate.Execute(onFinished);
     }
 }
 

@@ -15,7 +15,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
     /// <summary>A float kept xor-ed with a key in memory; reads back as the plain float.</summary>
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         [SerializeField] private int currentCryptoKey;
         [SerializeField] private int hiddenValue;
@@ -28,38 +28,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return ObscuredKeys.Show(value.hiddenValue, value.currentCryptoKey); }
-
-        public bool Equals(ObscuredFloat other) { return ((float)this).Equals((float)other); }
-        public override bool Equals(object obj) { return obj is ObscuredFloat o && Equals(o); }
-        public override int GetHashCode() { return ((float)this).GetHashCode(); }
-        public override string ToString() { return ((float)this).ToString(); }
-    }
-
-    /// <summary>An int kept xor-ed with a key in memory.</summary>
-    [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>
-    {
-        [SerializeField] private int currentCryptoKey;
-        [SerializeField] private int hiddenValue;
-
-        private ObscuredInt(int value)
-        {
-            currentCryptoKey = ObscuredKeys.Next();
-            hiddenValue = value ^ currentCryptoKey;
-        }
-
-        public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
-        public static implicit operator int(ObscuredInt value) { return value.hiddenValue ^ value.currentCryptoKey; }
-
-        public bool Equals(ObscuredInt other) { return (int)this == (int)other; }
-        public override bool Equals(object obj) { return obj is ObscuredInt o && Equals(o); }
-        public override int GetHashCode() { return ((int)this).GetHashCode(); }
-        public override string ToString() { return ((int)this).ToString(); }
     }
 
     /// <summary>A Vector2 whose components are kept xor-ed with a key in memory.</summary>
     [Serializable]
-    public struct ObscuredVector2 : IEquatable<ObscuredVector2>
+    public struct ObscuredVector2
     {
         [SerializeField] private int currentCryptoKey;
         [SerializeField] private int hiddenX;
@@ -76,11 +49,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public float y { get { return ObscuredKeys.Show(hiddenY, currentCryptoKey); } }
 
         public static implicit operator ObscuredVector2(Vector2 value) { return new ObscuredVector2(value); }
-        public static implicit operator Vector2(ObscuredVector2 value) { return new Vector2(value.x, value.y); }
-
-        public bool Equals(ObscuredVector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
-        public override bool Equals(object obj) { return obj is ObscuredVector2 o && Equals(o); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-        public override string ToString() { return ((Vector2)this).ToString(); }
     }
 }

@@ -1,11 +1,6 @@
 // Replacement for TouchScript's gestures namespace (not TouchScript's code): only what the project needs to compile.
-using System;
-
 namespace TouchScript.Gestures
 {
-    /// <summary>A tap gesture; nothing in the project raises it.</summary>
-    public class TapGesture : UnityEngine.MonoBehaviour
-    {
-        public event EventHandler<EventArgs> Tapped;
-    }
+    /// <summary>Only there so that the project's `using TouchScript.Gestures;` compiles; nothing uses it.</summary>
+    public class TapGesture { }
 }

@@ -7,7 +7,7 @@ using UnityEngine.Experimental.Director;
 
 namespace UnityEngine.Experimental.Director
 {
-    public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
+    public enum DirectorUpdateMode { GameTime, Manual }
 }
 
 namespace UnityEngine
@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         internal float time, stateLength;
         public float normalizedTime { get { return stateLength > 0 ? time / stateLength : 1f; } }
-        public float length { get { return stateLength; } }
     }
 
     /// <summary>Stand-in for a clip's animation event: sent when the state started by setting parameter to value (or, with no parameter, the default state) reaches its end.</summary>
@@ -30,7 +29,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        enum Kind { Bool, Trigger, Int, Float }
+        enum Kind { Bool, Trigger, Int }
 
         static readonly Dictionary<int, string> _names = new Dictionary<int, string>();
 
@@ -49,8 +48,6 @@ namespace UnityEngine
 
         /// <summary>Stand-in: the name of the last trigger set.</summary>
         public string lastTrigger { get; private set; }
-        /// <summary>Stand-in: the parameter whose change started the current state (null for the initial one).</summary>
-        public string stateParameter { get { return _stateParameter; } }
 
         public static int StringToHash(string name)
         {
@@ -70,22 +67,11 @@ namespace UnityEngine
             lock (_names) return _names.TryGetValue(hash, out n) ? n : "#" + hash;
         }
 
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-        public void SetBool(int id, bool value) { Set(id, Kind.Bool, value ? 1 : 0); }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { return Get(id) != 0; }
+        public void SetBool(string name, bool value) { Set(StringToHash(name), Kind.Bool, value ? 1 : 0); }
+        public bool GetBool(string name) { return Get(StringToHash(name)) != 0; }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { lastTrigger = NameOf(id); Set(id, Kind.Trigger, 1, true); }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { _values[id] = 0; _kinds[id] = Kind.Trigger; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { Set(id, Kind.Int, value); }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { return (int)Get(id); }
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public void SetFloat(int id, float value) { Set(id, Kind.Float, value); }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { return Get(id); }
+        public void SetInteger(string name, int value) { Set(StringToHash(name), Kind.Int, value); }
 
         float Get(int id) { float v; return _values.TryGetValue(id, out v) ? v : 0; }
 
@@ -121,7 +107,7 @@ namespace UnityEngine
             _stateEnded = true;
             foreach (var e in events.ToArray())
                 if (e != null && (string.IsNullOrEmpty(e.parameter) ? _stateParameter == null : e.parameter == _stateParameter && e.value == _stateValue) && !string.IsNullOrEmpty(e.message))
-                    gameObject.SendMessage(e.message, null, SendMessageOptions.DontRequireReceiver);
+                    gameObject.SendMessage(e.message);
         }
 
         /// <summary>As the engine does, an animator enabled again starts over in its default state.</summary>
@@ -135,17 +121,13 @@ namespace UnityEngine
         protected internal override void EngineUpdate(float deltaTime)
         {
             if (m_UpdateMode == DirectorUpdateMode.Manual) return;
-            Update(m_UpdateMode == DirectorUpdateMode.UnscaledGameTime ? Time.unscaledDeltaTime : deltaTime);
+            Update(deltaTime);
         }
     }
 
     public class AnimationState
     {
-        public string name = "";
         public float time;
-        public float speed = 1;
-        public float length { get; internal set; }
-        public float normalizedTime { get { return length > 0 ? time / length : 1; } set { time = value * length; } }
         public bool enabled;
     }
 
@@ -160,20 +142,18 @@ namespace UnityEngine
 
         public bool Play()
         {
-            _state.length = length;
             if (!_state.enabled) { _state.enabled = true; _state.time = 0; }
             return true;
         }
 
         public void Stop() { _state.enabled = false; _state.time = 0; }
 
-        public IEnumerator GetEnumerator() { _state.length = length; return new[] { _state }.GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return new[] { _state }.GetEnumerator(); }
 
         protected internal override void EngineUpdate(float deltaTime)
         {
             if (!_state.enabled) return;
-            _state.length = length;
-            _state.time += deltaTime * _state.speed;
+            _state.time += deltaTime;
             if (_state.time >= length) Stop();
         }
     }

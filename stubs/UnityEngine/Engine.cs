@@ -25,12 +25,10 @@ namespace UnityEngine
         /// <summary>Runs once per fixed step after FixedUpdate: the physics stand-in hooks in here.</summary>
         public static event Action physicsStep;
 
-        /// <summary>Objects made while loading get no messages until EndLoad, as a scene file loads.</summary>
-        public static bool loading { get { return _quiet > 0; } }
-
         internal static IDisposable Quiet() { _quiet++; return new Scope(); }
         sealed class Scope : IDisposable { public void Dispose() { _quiet--; } }
 
+        /// <summary>Objects made while loading get no messages until EndLoad, as a scene file loads.</summary>
         public static void BeginLoad() { _quiet++; }
 
         public static void EndLoad()
@@ -144,27 +142,14 @@ namespace UnityEngine
             if (!_destroyQueue.Contains(obj)) _destroyQueue.Add(obj);
         }
 
+        /// <summary>Destroys a game object (the project destroys nothing else).</summary>
         internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
-            var go = obj as GameObject;
-            if (go != null)
-            {
-                if (go.activeInHierarchy) Deactivate(go);
-                if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
-                Kill(go);
-                return;
-            }
-            var c = obj as Component;
-            if (c == null) { obj.destroyed = true; return; }
-            if (c is Behaviour b)
-            {
-                Disable(b);
-                if (b is MonoBehaviour mb) StopCoroutines(mb, x => true);
-                if (b.awoken && b is MonoBehaviour) Call(b, "OnDestroy", null);
-            }
-            c.gameObject.components.Remove(c);
-            c.destroyed = true;
+            var go = (GameObject)obj;
+            if (go.activeInHierarchy) Deactivate(go);
+            if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+            Kill(go);
         }
 
         static void Kill(GameObject go)
@@ -200,23 +185,19 @@ namespace UnityEngine
             return m;
         }
 
-        /// <summary>Calls a message method by name if the behaviour has one; returns what it returned.</summary>
-        public static object Call(Behaviour target, string name, object arg)
+        /// <summary>Calls a message method by name if the behaviour has one (taking arg, if not null).</summary>
+        public static void Call(Behaviour target, string name, object arg)
         {
-            var m = FindMethod(target.GetType(), name, arg == null ? 0 : 1) ?? (arg != null ? FindMethod(target.GetType(), name, 0) : null);
-            if (m == null) return null;
+            var m = FindMethod(target.GetType(), name, arg == null ? 0 : 1);
+            if (m == null) return;
             try
             {
-                var result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (result is IEnumerator routine && m.ReturnType == typeof(IEnumerator) && target is MonoBehaviour mb)
-                    StartCoroutine(mb, routine, name);
-                return result;
+                m.Invoke(target, arg == null ? null : new[] { arg });
             }
             catch (TargetInvocationException e)
             {
                 // As the engine does, a message that throws is logged and the frame goes on.
                 Debug.LogException(e.InnerException);
-                return null;
             }
         }
 
@@ -281,7 +262,6 @@ namespace UnityEngine
                 return;
             }
             var wait = c.routine.Current;
-            if (wait is IEnumerator nested) wait = StartCoroutine(c.owner, nested, null);
             c.wait = wait;
             if (wait is WaitForSeconds s) c.resumeAt = Time.time + s.seconds;
         }
@@ -300,12 +280,9 @@ namespace UnityEngine
         public static void Frame()
         {
             float dt = frameTime;
-            Time.frameCount++;
             Time.deltaTime = dt * Time.timeScale;
             Time.unscaledDeltaTime = dt;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += dt;
-            Time.realtimeSinceStartup += dt;
             foreach (var b in Running())
                 if (!b.started && b.enabledCalled && !b.destroyed)
                 {
@@ -316,7 +293,6 @@ namespace UnityEngine
             while (_fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 _fixedAccumulator -= Time.fixedDeltaTime;
-                Resume(c => c.wait is WaitForFixedUpdate);
                 Broadcast("FixedUpdate");
                 if (physicsStep != null) physicsStep();
             }
@@ -325,8 +301,7 @@ namespace UnityEngine
             Broadcast("Update");
             var set = new HashSet<Coroutine>(_coroutines);
             Resume(c => set.Contains(c) && (c.wait == null
-                || (c.wait is WaitForSeconds && Time.time >= c.resumeAt - 1e-4f)
-                || (c.wait is Coroutine other && other.done)));
+                || (c.wait is WaitForSeconds && Time.time >= c.resumeAt - 1e-4f)));
             foreach (var b in Running())
                 if (b.started || !(b is MonoBehaviour)) b.EngineUpdate(Time.deltaTime);
             Broadcast("LateUpdate");
@@ -357,8 +332,7 @@ namespace UnityEngine
             _destroyQueue.Clear();
             _quiet = 0;
             _fixedAccumulator = 0;
-            Time.time = Time.unscaledTime = 0;
-            Time.frameCount = 0;
+            Time.time = 0;
             Time.timeScale = 1;
         }
     }
@@ -367,13 +341,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
-        public static float fixedTime { get { return time; } }
         public static float timeScale = 1;
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
@@ -393,8 +363,6 @@ namespace UnityEngine
         public static void LogException(Exception e) { Write("Exception", e); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
     }
 
     public static class Input
@@ -408,7 +376,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return _down.Contains(key); }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, A = 97, Menu = 319 }

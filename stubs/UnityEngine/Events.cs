@@ -5,20 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-
-    [Serializable]
-    public class UnityEvent
-    {
-        [NonSerialized] private List<UnityAction> _calls;
-        List<UnityAction> Calls { get { return _calls ?? (_calls = new List<UnityAction>()); } }
-
-        public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
-        public void Invoke() { foreach (var c in Calls.ToArray()) c(); }
-    }
 
     [Serializable]
     public class UnityEvent<T0>
@@ -27,8 +14,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> Calls { get { return _calls ?? (_calls = new List<UnityAction<T0>>()); } }
 
         public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (var c in Calls.ToArray()) c(arg0); }
     }
 }

@@ -26,7 +26,8 @@ namespace UnityEngine
                 if (_uv.Length != n) _uv = new Vector2[0];
                 if (_uv2.Length != n) _uv2 = new Vector2[0];
                 if (_colors32.Length != n) _colors32 = new Color32[0];
-                RecalculateBounds();
+                _bounds = new Bounds(n == 0 ? Vector3.zero : _vertices[0], Vector3.zero);
+                foreach (var v in _vertices) _bounds.Encapsulate(v);
             }
         }
         public Vector3[] normals { get { return Copy(_normals); } set { _normals = Channel(value, "normals") ?? _normals; } }
@@ -62,43 +63,13 @@ namespace UnityEngine
             _submeshes[submesh] = Copy(triangles);
         }
 
-        /// <summary>All submeshes' indices; setting makes the mesh one submesh.</summary>
-        public int[] triangles
-        {
-            get { var all = new List<int>(); foreach (var s in _submeshes) all.AddRange(s); return all.ToArray(); }
-            set { subMeshCount = 1; SetTriangles(value, 0); }
-        }
+        /// <summary>Setting makes the mesh one submesh.</summary>
+        public int[] triangles { set { subMeshCount = 1; SetTriangles(value, 0); } }
 
         public Bounds bounds { get { return _bounds; } set { _bounds = value; } }
 
-        public void RecalculateBounds()
-        {
-            if (_vertices.Length == 0) { _bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
-            var b = new Bounds(_vertices[0], Vector3.zero);
-            foreach (var v in _vertices) b.Encapsulate(v);
-            _bounds = b;
-        }
-
         /// <summary>The stand-in keeps the data readable whatever markNoLongerReadable says, so tests can compare.</summary>
         public void UploadMeshData(bool markNoLongerReadable) { }
-
-        public void Clear()
-        {
-            _vertices = new Vector3[0]; _normals = new Vector3[0];
-            _uv = new Vector2[0]; _uv2 = new Vector2[0]; _colors32 = new Color32[0];
-            _submeshes.Clear(); _submeshes.Add(new int[0]);
-            RecalculateBounds();
-        }
-
-        internal Mesh Duplicate()
-        {
-            var m = new Mesh { name = name, hideFlags = hideFlags };
-            m._vertices = Copy(_vertices); m._normals = Copy(_normals); m._uv = Copy(_uv); m._uv2 = Copy(_uv2);
-            m._colors32 = Copy(_colors32); m._bounds = _bounds;
-            m._submeshes.Clear();
-            foreach (var s in _submeshes) m._submeshes.Add(Copy(s));
-            return m;
-        }
 
         T[] Channel<T>(T[] value, string what)
         {
@@ -117,25 +88,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         [SerializeField] private Mesh m_Mesh;
-        private Mesh _instance;
 
         public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-
-        /// <summary>As in Unity: the first read copies the shared mesh into one owned by this filter.</summary>
-        public Mesh mesh
-        {
-            get
-            {
-                if (m_Mesh == null) return null;
-                if (!ReferenceEquals(m_Mesh, _instance))
-                {
-                    _instance = m_Mesh.Duplicate();
-                    _instance.name = m_Mesh.name + " Instance";
-                    m_Mesh = _instance;
-                }
-                return m_Mesh;
-            }
-            set { m_Mesh = value; _instance = value; }
-        }
     }
 }

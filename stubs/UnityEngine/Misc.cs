@@ -9,23 +9,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-    [Serializable]
     public struct LayerMask
     {
-        static readonly Dictionary<string, int> _layers = new Dictionary<string, int>
-        {
-            { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
-        };
+        static readonly Dictionary<string, int> _layers = new Dictionary<string, int>();
         static int _next = 8;
 
-        [SerializeField] private int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
-
-        /// <summary>Built-in names have Unity's numbers; any other name gets the next free layer from 8 on, kept for the run.</summary>
+        /// <summary>Each name gets the next free layer from 8 on, kept for the run.</summary>
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
@@ -38,20 +27,6 @@ namespace UnityEngine
                 return _next++;
             }
         }
-
-        public static string LayerToName(int layer)
-        {
-            lock (_layers)
-                foreach (var kv in _layers) if (kv.Value == layer) return kv.Key;
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-            return mask;
-        }
     }
 
     public static class Application
@@ -59,7 +34,6 @@ namespace UnityEngine
         static string _dataPath;
 
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         /// <summary>Settable in the stand-in.</summary>
         public static string bundleIdentifier { get; set; } = "com.example.game";
         /// <summary>Stand-in: the URL last given to OpenURL.</summary>
@@ -82,25 +56,14 @@ namespace UnityEngine
             set { _dataPath = value; }
         }
 
-        public static event Action quitting;
-
         public static void OpenURL(string url)
         {
             lastOpenedURL = url;
             Debug.Log("OpenURL: " + url);
         }
-
-        /// <summary>Sends OnApplicationQuit to the scene, raises quitting and writes PlayerPrefs, as the player does on quitting.</summary>
-        public static void Quit()
-        {
-            foreach (var go in Engine.Objects())
-                if (go) go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
-            if (quitting != null) quitting();
-            PlayerPrefs.SaveIfLoaded();
-        }
     }
 
-    /// <summary>Values live in memory and are written to PlayerPrefs.txt in persistentDataPath by Save (and Application.Quit).</summary>
+    /// <summary>Values live in memory and are written to PlayerPrefs.txt in persistentDataPath by Save.</summary>
     public static class PlayerPrefs
     {
         const string FileName = "PlayerPrefs.txt";
@@ -118,14 +81,10 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value ?? ""; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
@@ -134,7 +93,6 @@ namespace UnityEngine
             {
                 string type, text;
                 if (kv.Value is int i) { type = "int"; text = i.ToString(CultureInfo.InvariantCulture); }
-                else if (kv.Value is float f) { type = "float"; text = f.ToString("R", CultureInfo.InvariantCulture); }
                 else { type = "string"; text = (string)kv.Value; }
                 sb.Append(Escape(kv.Key)).Append('\t').Append(type).Append('\t').Append(Escape(text)).Append('\n');
             }
@@ -143,8 +101,6 @@ namespace UnityEngine
 
         /// <summary>Stand-in: forgets the values in memory (unsaved changes too) and rereads the file, as a new start of the program.</summary>
         public static void Reload() { _values = null; }
-
-        internal static void SaveIfLoaded() { if (_values != null) Save(); }
 
         static void Load()
         {
@@ -157,9 +113,8 @@ namespace UnityEngine
                 if (parts.Length != 3) continue;
                 var key = Unescape(parts[0]);
                 var text = Unescape(parts[2]);
-                int i; float f;
+                int i;
                 if (parts[1] == "int" && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) _values[key] = i;
-                else if (parts[1] == "float" && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) _values[key] = f;
                 else if (parts[1] == "string") _values[key] = text;
             }
         }
@@ -185,20 +140,14 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        byte[] _bytes;
         string _text;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { _text = text ?? ""; _bytes = Encoding.UTF8.GetBytes(_text); }
         internal TextAsset(byte[] bytes)
         {
-            _bytes = bytes;
             using (var reader = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true)) _text = reader.ReadToEnd();
         }
 
         public string text { get { return _text; } }
-        public byte[] bytes { get { return (byte[])_bytes.Clone(); } }
-        public override string ToString() { return _text; }
     }
 
     public static class Resources
@@ -224,7 +173,5 @@ namespace UnityEngine
             _loaded[path] = asset;
             return (T)(Object)asset;
         }
-
-        public static Object Load(string path) { return Load<Object>(path); }
     }
 }

@@ -41,18 +41,14 @@ namespace UnityEngine
             return component != null ? (Object)map[component] : copy;
         }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0); }
-        public static void Destroy(Object obj, float t) { if (obj) Engine.QueueDestroy(obj); }
-        public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
+        public static void Destroy(Object obj) { if (obj) Engine.QueueDestroy(obj); }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var go in Engine.Objects())
                 if (go.activeInHierarchy)
                     foreach (var c in go.components)
-                        if (type.IsInstanceOfType(c) && c) return c;
+                        if (c is T t && c) return t;
             return null;
         }
 
@@ -67,7 +63,7 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { DontSave = 52 }
 
     public sealed class GameObject : Object
     {
@@ -77,9 +73,6 @@ namespace UnityEngine
         private readonly Transform _transform;
 
         public int layer;
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -130,15 +123,14 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && c) return c;
             return null;
         }
-        public T[] GetComponents<T>() { var l = new List<T>(); Collect(l, false, true); return l.ToArray(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            var l = new List<T>(); Collect(l, includeInactive, false);
+            var l = new List<T>(); Collect(l, false);
             return l.Count > 0 ? l[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var l = new List<T>(); Collect(l, includeInactive, false); return l.ToArray();
+            var l = new List<T>(); Collect(l, includeInactive); return l.ToArray();
         }
         public T GetComponentInParent<T>()
         {
@@ -151,32 +143,21 @@ namespace UnityEngine
             return default(T);
         }
 
-        void Collect<T>(List<T> list, bool includeInactive, bool selfOnly)
+        void Collect<T>(List<T> list, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy && !selfOnly) return;
+            if (!includeInactive && !activeInHierarchy) return;
             foreach (var c in components)
                 if (c is T t && c) list.Add(t);
-            if (selfOnly) return;
             foreach (var child in _transform.children.ToArray())
-                child.gameObject.Collect(list, includeInactive, false);
+                child.gameObject.Collect(list, includeInactive);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour mb && c) Engine.Call(mb, methodName, value);
         }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, options);
-            foreach (var child in _transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, options);
-        }
-
-        public bool CompareTag(string t) { return tag == t; }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {
@@ -185,16 +166,11 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
     }
 
     public class Behaviour : Component
@@ -245,7 +221,6 @@ namespace UnityEngine
                 copy = new GameObject(source.name);
             }
             copy.layer = source.layer;
-            copy.tag = source.tag;
             if (!source.activeSelf) copy.SetActive(false);
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -277,7 +252,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
             return Serializable(f.FieldType);
         }
@@ -315,7 +290,7 @@ namespace UnityEngine
             if (!t.IsValueType) map[v] = copy;
             for (var type = t; type != null && type != typeof(object) && type != typeof(ValueType); type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, Value(f.GetValue(v), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(copy, Value(f.GetValue(v), map));
             return copy;
         }
     }

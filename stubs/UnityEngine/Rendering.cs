@@ -4,68 +4,24 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Camera : Behaviour
-    {
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
+    public class Camera : Behaviour { }
 
-        /// <summary>The first enabled camera tagged "MainCamera".</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (var c in FindObjectsOfType<Camera>())
-                    if (c.enabled && c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
-    }
-
-    public class Renderer : Behaviour
-    {
-        [SerializeField] private Material m_Material;
-        private Material _instance;
-
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
-
-        /// <summary>As in Unity: the first read copies the shared material into one owned by this renderer.</summary>
-        public Material material
-        {
-            get
-            {
-                if (m_Material == null) return null;
-                if (!ReferenceEquals(m_Material, _instance))
-                {
-                    _instance = new Material(m_Material);
-                    _instance.name = m_Material.name + " (Instance)";
-                    m_Material = _instance;
-                }
-                return m_Material;
-            }
-            set { m_Material = value; _instance = value; }
-        }
-    }
+    public class Renderer : Behaviour { }
 
     public class MeshRenderer : Renderer { }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public int depth { get; set; }
 
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     public class Shader : Object
@@ -80,30 +36,16 @@ namespace UnityEngine
             if (!_shaders.TryGetValue(name, out s) || !s) _shaders[name] = s = new Shader { name = name };
             return s;
         }
-
-        /// <summary>Settable in the stand-in; 1 by default.</summary>
-        public int passCount { get; set; } = 1;
     }
 
     public class Material : Object
     {
-        public Shader shader { get; set; }
-        public Texture mainTexture { get; set; }
+        public Material(Shader shader) { }
 
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            mainTexture = source.mainTexture;
-            name = source.name;
-        }
-
-        public int passCount { get { return shader != null ? shader.passCount : 1; } }
-
-        /// <summary>Makes this material's pass the one GL draws with (recorded in GL.DrawCall).</summary>
+        /// <summary>Makes this material's pass (it has one, pass 0) the one GL draws with (recorded in GL.DrawCall).</summary>
         public bool SetPass(int pass)
         {
-            if (pass < 0 || pass >= passCount) return false;
+            if (pass != 0) return false;
             GL.material = this;
             GL.pass = pass;
             return true;
@@ -120,7 +62,7 @@ namespace UnityEngine
 
     public static class GL
     {
-        public const int LINES = 1, LINE_STRIP = 2, TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7;
+        public const int QUADS = 7;
 
         /// <summary>Stand-in: what was drawn between a Begin and an End.</summary>
         public sealed class DrawCall
@@ -130,7 +72,6 @@ namespace UnityEngine
             public int pass;
             public RenderTexture target;
             public bool ortho;
-            public int matrixDepth;
             public List<Vector3> vertices = new List<Vector3>();
             public List<Vector2> texcoords = new List<Vector2>();
         }
@@ -159,19 +100,16 @@ namespace UnityEngine
         {
             _current = new DrawCall
             {
-                mode = mode, material = material, pass = pass, target = RenderTexture.active,
-                ortho = _ortho, matrixDepth = _matrices.Count
+                mode = mode, material = material, pass = pass, target = RenderTexture.active, ortho = _ortho
             };
         }
 
         public static void TexCoord2(float x, float y) { _texcoord = new Vector2(x, y); }
 
-        public static void Vertex3(float x, float y, float z) { Vertex(new Vector3(x, y, z)); }
-
-        public static void Vertex(Vector3 v)
+        public static void Vertex3(float x, float y, float z)
         {
             if (_current == null) { Debug.LogError("GL.Vertex outside GL.Begin/GL.End"); return; }
-            _current.vertices.Add(v);
+            _current.vertices.Add(new Vector3(x, y, z));
             _current.texcoords.Add(_texcoord);
         }
 
@@ -185,8 +123,6 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color { get; set; }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }
