@@ -97,11 +97,11 @@ public class PlayerProfile : SingletonMonoBehaviour<PlayerProfile>
     }
 
     /// <summary>
-    /// Only the library's cars can be locked; any other name is not.
+    /// A car is locked until it is unlocked.
     /// </summary>
     public bool IsCarLocked(string carName)
     {
-        return PlayerCarLibrary.instance.Cars.Exists(a => a.name == carName) && !_unlockedCars.Contains(carName);
+        return !_unlockedCars.Contains(carName);
     }
 
     public void UnlockCar(string carName)

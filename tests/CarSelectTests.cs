@@ -68,7 +68,10 @@ public class CarSelectTests
 
         Scroll(0);
         Assert.Equal(new[] { "Random car", "" }, new[] { Text("CarName"), Text("CarPrice") });
-        Assert.True(Shown("RandomCarButton") && !Shown("Indicators") && Shown("SelectCarButton"));
+        Assert.True(Shown("RandomCarButton") && !Shown("Indicators") && !Shown("SelectCarButton"));
+        Scene.Click("CarButton");
+        Assert.Equal("Car1", PlayerProfile.instance.SelectedCar);
+        Assert.Equal("CarSelectScreen", Screen());
     }
 
     [Fact]
