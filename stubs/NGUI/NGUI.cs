@@ -9,23 +9,23 @@ public class UIWidget : MonoBehaviour { }
 
 public class UILabel : UIWidget
 {
-    [SerializeField] private string mText = "";
+    [SerializeField] private string _text = "";
 
-    public string text { get { return mText; } set { mText = value ?? ""; } }
+    public string text { get { return _text; } set { _text = value ?? ""; } }
 }
 
 public class UISprite : UIWidget
 {
-    [SerializeField] private float mFillAmount = 1f;
+    [SerializeField] private float _fillAmount = 1f;
 
-    public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
+    public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
 }
 
 public class UITexture : UIWidget
 {
-    [SerializeField] private Texture mTexture;
+    [SerializeField] private Texture _texture;
 
-    public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+    public Texture mainTexture { get { return _texture; } set { _texture = value; } }
 }
 
 /// <summary>A callback: either a code delegate (not serialized) or a method name on a target (serialized, as scene files wire it).</summary>
@@ -34,20 +34,20 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    [SerializeField] private MonoBehaviour mTarget;
-    [SerializeField] private string mMethodName;
-    [SerializeField] private string mParameter;
-    [NonSerialized] private Callback mCallback;
+    [SerializeField] private MonoBehaviour _target;
+    [SerializeField] private string _methodName;
+    [SerializeField] private string _parameter;
+    [NonSerialized] private Callback _callback;
 
-    public EventDelegate(Callback call) { mCallback = call; }
-    public EventDelegate(MonoBehaviour target, string methodName, string parameter = null) { mTarget = target; mMethodName = methodName; mParameter = parameter; }
+    public EventDelegate(Callback call) { _callback = call; }
+    public EventDelegate(MonoBehaviour target, string methodName, string parameter = null) { _target = target; _methodName = methodName; _parameter = parameter; }
 
     public bool isValid
     {
         get
         {
-            if (mCallback != null) return !(mCallback.Target is UnityEngine.Object o) || o;
-            return mTarget && !string.IsNullOrEmpty(mMethodName);
+            if (_callback != null) return !(_callback.Target is UnityEngine.Object o) || o;
+            return _target && !string.IsNullOrEmpty(_methodName);
         }
     }
 
@@ -55,18 +55,18 @@ public class EventDelegate
     public bool Execute()
     {
         if (!isValid) return false;
-        if (mCallback != null) { mCallback(); return true; }
-        var m = FindMethod(mTarget.GetType(), mMethodName, mParameter != null);
+        if (_callback != null) { _callback(); return true; }
+        var m = FindMethod(_target.GetType(), _methodName, _parameter != null);
         if (m == null)
         {
-            Debug.LogError("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName + "()");
+            Debug.LogError("EventDelegate: " + _target.GetType().Name + " has no method " + _methodName + "()");
             return false;
         }
         var ps = m.GetParameters();
         var args = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++)
-            args[i] = i > 0 ? ps[i].DefaultValue : mParameter;
-        try { m.Invoke(mTarget, args); }
+            args[i] = i > 0 ? ps[i].DefaultValue : _parameter;
+        try { m.Invoke(_target, args); }
         catch (TargetInvocationException e)
         {
             System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
@@ -221,9 +221,9 @@ public abstract class UITweener : MonoBehaviour
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    private float mFactor;
+    private float _factor;
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
+    public float tweenFactor { get { return _factor; } set { _factor = Mathf.Clamp01(value); } }
 
     public void PlayForward() { enabled = true; }
 
@@ -232,10 +232,10 @@ public abstract class UITweener : MonoBehaviour
     private void Update()
     {
         float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        mFactor += duration > 0f ? dt / duration : 1f;
-        bool finished = mFactor >= 1f - 1e-5f;
-        mFactor = finished ? 1f : Mathf.Clamp01(mFactor);
-        OnUpdate(mFactor, finished);
+        _factor += duration > 0f ? dt / duration : 1f;
+        bool finished = _factor >= 1f - 1e-5f;
+        _factor = finished ? 1f : Mathf.Clamp01(_factor);
+        OnUpdate(_factor, finished);
         if (!finished) return;
         enabled = false;
         EventDelegate.Execute(onFinished);

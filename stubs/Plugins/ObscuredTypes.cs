@@ -17,36 +17,36 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     [Serializable]
     public struct ObscuredFloat
     {
-        [SerializeField] private int currentCryptoKey;
-        [SerializeField] private int hiddenValue;
+        [SerializeField] private int _key;
+        [SerializeField] private int _hidden;
 
         private ObscuredFloat(float value)
         {
-            currentCryptoKey = ObscuredKeys.Next();
-            hiddenValue = ObscuredKeys.Hide(value, currentCryptoKey);
+            _key = ObscuredKeys.Next();
+            _hidden = ObscuredKeys.Hide(value, _key);
         }
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
-        public static implicit operator float(ObscuredFloat value) { return ObscuredKeys.Show(value.hiddenValue, value.currentCryptoKey); }
+        public static implicit operator float(ObscuredFloat value) { return ObscuredKeys.Show(value._hidden, value._key); }
     }
 
     /// <summary>A Vector2 whose components are kept xor-ed with a key in memory.</summary>
     [Serializable]
     public struct ObscuredVector2
     {
-        [SerializeField] private int currentCryptoKey;
+        [SerializeField] private int _key;
         [SerializeField] private int hiddenX;
         [SerializeField] private int hiddenY;
 
         private ObscuredVector2(Vector2 value)
         {
-            currentCryptoKey = ObscuredKeys.Next();
-            hiddenX = ObscuredKeys.Hide(value.x, currentCryptoKey);
-            hiddenY = ObscuredKeys.Hide(value.y, currentCryptoKey);
+            _key = ObscuredKeys.Next();
+            hiddenX = ObscuredKeys.Hide(value.x, _key);
+            hiddenY = ObscuredKeys.Hide(value.y, _key);
         }
 
-        public float x { get { return ObscuredKeys.Show(hiddenX, currentCryptoKey); } }
-        public float y { get { return ObscuredKeys.Show(hiddenY, currentCryptoKey); } }
+        public float x { get { return ObscuredKeys.Show(hiddenX, _key); } }
+        public float y { get { return ObscuredKeys.Show(hiddenY, _key); } }
 
         public static implicit operator ObscuredVector2(Vector2 value) { return new ObscuredVector2(value); }
     }

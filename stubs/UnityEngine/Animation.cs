@@ -38,7 +38,7 @@ namespace UnityEngine
         public float stateLength = 0.25f;
         /// <summary>Stand-in for the clips' animation events.</summary>
         public List<AnimatorEvent> events = new List<AnimatorEvent>();
-        [SerializeField] private DirectorUpdateMode m_UpdateMode = DirectorUpdateMode.GameTime;
+        [SerializeField] private DirectorUpdateMode _updateMode = DirectorUpdateMode.GameTime;
 
         readonly Dictionary<int, float> _values = new Dictionary<int, float>();
         readonly Dictionary<int, Kind> _kinds = new Dictionary<int, Kind>();
@@ -94,8 +94,8 @@ namespace UnityEngine
             return new AnimatorStateInfo { time = _stateTime, stateLength = stateLength };
         }
 
-        public DirectorUpdateMode GetTimeUpdateMode() { return m_UpdateMode; }
-        public void SetTimeUpdateMode(DirectorUpdateMode mode) { m_UpdateMode = mode; }
+        public DirectorUpdateMode GetTimeUpdateMode() { return _updateMode; }
+        public void SetTimeUpdateMode(DirectorUpdateMode mode) { _updateMode = mode; }
 
         /// <summary>Advances the current state by deltaTime × speed; triggers are consumed; at the state's end its events are sent.</summary>
         public void Update(float deltaTime)
@@ -120,7 +120,7 @@ namespace UnityEngine
 
         protected internal override void EngineUpdate(float deltaTime)
         {
-            if (m_UpdateMode == DirectorUpdateMode.Manual) return;
+            if (_updateMode == DirectorUpdateMode.Manual) return;
             Update(deltaTime);
         }
     }

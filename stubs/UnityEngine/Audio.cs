@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's AudioClip, AudioSource, AudioMixer and AudioMixerGroup (not the engine's code):
+// Stand-in for UnityEngine's AudioClip, AudioSource and AudioMixerGroup (not the engine's code):
 // only what the project calls. Nothing is heard.
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -18,25 +18,25 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_Clip;
-        [SerializeField] private AudioMixerGroup m_Output;
+        [SerializeField] private AudioClip _clip;
+        [SerializeField] private AudioMixerGroup _output;
 
         /// <summary>Stand-in: every clip this source started, by Play or PlayOneShot, oldest first.</summary>
         public readonly List<AudioClip> playedClips = new List<AudioClip>();
 
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public AudioMixerGroup outputAudioMixerGroup { get { return m_Output; } set { m_Output = value; } }
+        public AudioClip clip { get { return _clip; } set { _clip = value; } }
+        public AudioMixerGroup outputAudioMixerGroup { get { return _output; } set { _output = value; } }
 
         public void Play()
         {
-            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
-            if (m_Clip != null) playedClips.Add(m_Clip);
+            if (!isActiveAndEnabled) return;
+            if (_clip != null) playedClips.Add(_clip);
         }
 
         public void PlayOneShot(AudioClip clip)
         {
-            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
-            if (clip == null) { Debug.LogWarning("PlayOneShot was called with a null AudioClip."); return; }
+            if (!isActiveAndEnabled) return;
+            if (clip == null) return;
             playedClips.Add(clip);
         }
     }

@@ -118,17 +118,17 @@ namespace UnityEngine
     [Serializable]
     public struct Bounds
     {
-        private Vector3 m_Center, m_Extents;
+        private Vector3 _center, _extents;
 
-        public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
+        public Bounds(Vector3 center, Vector3 size) { _center = center; _extents = size * 0.5f; }
 
-        public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
-        public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
+        public Vector3 min { get => _center - _extents; set => SetMinMax(value, max); }
+        public Vector3 max { get => _center + _extents; set => SetMinMax(min, value); }
 
         void SetMinMax(Vector3 min, Vector3 max)
         {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
+            _extents = (max - min) * 0.5f;
+            _center = min + _extents;
         }
 
         public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
@@ -213,13 +213,13 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        [SerializeField] private Keyframe[] m_Keys;
+        [SerializeField] private Keyframe[] _keys;
 
-        public AnimationCurve(params Keyframe[] keys) { m_Keys = keys; }
+        public AnimationCurve(params Keyframe[] keys) { _keys = keys; }
 
         public float Evaluate(float t)
         {
-            var k = m_Keys;
+            var k = _keys;
             if (k.Length == 0) return 0f;
             if (t <= k[0].time) return k[0].value;
             for (int i = 1; i < k.Length; i++)

@@ -30,10 +30,10 @@ namespace UnityEngine
                 foreach (var v in _vertices) _bounds.Encapsulate(v);
             }
         }
-        public Vector3[] normals { get { return Copy(_normals); } set { _normals = Channel(value, "normals") ?? _normals; } }
-        public Vector2[] uv { get { return Copy(_uv); } set { _uv = Channel(value, "uv") ?? _uv; } }
-        public Vector2[] uv2 { get { return Copy(_uv2); } set { _uv2 = Channel(value, "uv2") ?? _uv2; } }
-        public Color32[] colors32 { get { return Copy(_colors32); } set { _colors32 = Channel(value, "colors32") ?? _colors32; } }
+        public Vector3[] normals { get { return Copy(_normals); } set { _normals = Channel(value); } }
+        public Vector2[] uv { get { return Copy(_uv); } set { _uv = Channel(value); } }
+        public Vector2[] uv2 { get { return Copy(_uv2); } set { _uv2 = Channel(value); } }
+        public Color32[] colors32 { get { return Copy(_colors32); } set { _colors32 = Channel(value); } }
         public int vertexCount { get { return _vertices.Length; } }
 
         public int subMeshCount
@@ -49,17 +49,12 @@ namespace UnityEngine
 
         public int[] GetTriangles(int submesh)
         {
-            if (submesh < 0 || submesh >= _submeshes.Count) throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds.");
             return Copy(_submeshes[submesh]);
         }
 
         public void SetTriangles(int[] triangles, int submesh)
         {
-            if (submesh < 0 || submesh >= _submeshes.Count) { Debug.LogError("Failed setting triangles. Submesh index is out of bounds."); return; }
             triangles = triangles ?? new int[0];
-            if (triangles.Length % 3 != 0) { Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3."); return; }
-            foreach (var i in triangles)
-                if (i < 0 || i >= _vertices.Length) { Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices."); return; }
             _submeshes[submesh] = Copy(triangles);
         }
 
@@ -71,15 +66,9 @@ namespace UnityEngine
         /// <summary>The stand-in keeps the data readable whatever markNoLongerReadable says, so tests can compare.</summary>
         public void UploadMeshData(bool markNoLongerReadable) { }
 
-        T[] Channel<T>(T[] value, string what)
+        T[] Channel<T>(T[] value)
         {
-            if (value == null) return new T[0];
-            if (value.Length != 0 && value.Length != _vertices.Length)
-            {
-                Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
-                return null;
-            }
-            return Copy(value);
+            return value == null ? new T[0] : Copy(value);
         }
 
         static T[] Copy<T>(T[] a) { return a == null ? null : (T[])a.Clone(); }
@@ -87,8 +76,8 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        [SerializeField] private Mesh m_Mesh;
+        [SerializeField] private Mesh _mesh;
 
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
+        public Mesh sharedMesh { get { return _mesh; } set { _mesh = value; } }
     }
 }

@@ -175,21 +175,21 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private bool _enabled = true;
         internal bool awoken, started, enabledCalled;
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get { return _enabled; }
             set
             {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
+                if (_enabled == value) return;
+                _enabled = value;
                 if (!go || !go.activeInHierarchy || !awoken) return;
                 if (value) Engine.Enable(this); else Engine.Disable(this);
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && go && go.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return _enabled && go && go.activeInHierarchy; } }
 
         /// <summary>What the engine itself does for this component when it is enabled (animators restart).</summary>
         internal protected virtual void EngineEnable() { }
