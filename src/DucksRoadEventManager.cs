@@ -125,8 +125,8 @@ public class DucksRoadEventManager : RoadEventManagerAbstract
 
         // Animation is sped up when the player arrives sooner, but never below half speed.
         duck.animatorSpeed = Mathf.Max(0.5f, scrollSpeed / distance);
-        // The upper bound is exclusive, so jumps is 0 to 5.
-        int jumps = Random.Range(0, 6);
+        // The upper bound is exclusive, so jumps is 1 to 5.
+        int jumps = Random.Range(1, 6);
 
         // Remaining time spread as think pauses between jumps, e.g. 10 s, 4 jumps of 0.5 s gives
         // (10 - 2) / 4 = 2 s each.

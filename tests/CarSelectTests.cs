@@ -132,7 +132,7 @@ public class CarSelectTests
     }
 
     [Fact]
-    public void RandomItemMakesTheProfileUseARandomCarAndIsCentredOnReturn()
+    public void RandomItemMakesTheProfileUseARandomCarAndIsCentredOnReturnAndNextStart()
     {
         Fresh();
         Open();
@@ -146,8 +146,13 @@ public class CarSelectTests
         Action<string, string> log = (kind, text) => sounds.Add(text);
         Debug.logged += log;
         Open();
-        Debug.logged -= log;
         Assert.Equal(4, List().instantiatedListCount);
+        Assert.Equal("Random car", Text("CarName"));
+
+        CarSelectScreen.carToSelect = null;
+        TestScene.Restart();
+        Open();
+        Debug.logged -= log;
         Assert.Equal("Random car", Text("CarName"));
         Assert.DoesNotContain("Sound: MenuCarScroll", sounds);
     }

@@ -171,6 +171,7 @@ public class RoadEventsTests
                     Assert.Equal(10, Mathf.Abs(p.x));
                     Assert.Equal(PlayerZ + 100, p.z, 1);
                     Assert.True(duck.transform.forward.x * p.x < -0.9f);
+                    Assert.True(float.IsFinite(duck.TimeToThink));
                 }
                 crossed |= Mathf.Abs(p.x) < 9;
                 Assert.True(p.z > PlayerZ - 11);
