@@ -157,11 +157,11 @@ public static class ColorsCodec
 
         for (int i = 0; i < dstColors.Length; i++)
         {
-            int packedRB = srcData[readPos] | (srcData[readPos + 1] << 8);
+            int encodedColor = srcData[readPos] | (srcData[readPos + 1] << 8);
             readPos += 2;
-            dstColors[i].r = DecodeRB(packedRB >> 11);
-            dstColors[i].g = DecodeG((packedRB >> 5) & 0x3F);
-            dstColors[i].b = DecodeRB(packedRB & 0x1F);
+            dstColors[i].r = DecodeRB(encodedColor >> 11);
+            dstColors[i].g = DecodeG((encodedColor >> 5) & 0x3F);
+            dstColors[i].b = DecodeRB(encodedColor & 0x1F);
         }
 
         if (format == Format.RGB565)

@@ -118,19 +118,18 @@ public class DucksRoadEventManager : RoadEventManagerAbstract
         duck.transform.position = new Vector3((int)startPos * offsetToCenter, 0, z);
         duck.transform.rotation = Quaternion.Euler(0, -(int)startPos * 90, 0);
 
-        // Despite the name this is seconds until the player reaches the duck, e.g. 300 m ahead at
-        // 30 m/s gives 10.
-        float distance = (duck.transform.position.z - playerPos) / GamePlay.playerCar.SpeedInMs;
+        // Seconds until the player reaches the duck, e.g. 300 m ahead at 30 m/s gives 10.
+        float timeToReach = (duck.transform.position.z - playerPos) / GamePlay.playerCar.SpeedInMs;
         float scrollSpeed = 5 * duck.jumpTime;
 
         // Animation is sped up when the player arrives sooner, but never below half speed.
-        duck.animatorSpeed = Mathf.Max(0.5f, scrollSpeed / distance);
+        duck.animatorSpeed = Mathf.Max(0.5f, scrollSpeed / timeToReach);
         // The upper bound is exclusive, so jumps is 1 to 5.
         int jumps = Random.Range(1, 6);
 
         // Remaining time spread as think pauses between jumps, e.g. 10 s, 4 jumps of 0.5 s gives
         // (10 - 2) / 4 = 2 s each.
-        duck.TimeToThink = (distance - jumps * duck.jumpTime) / jumps;
+        duck.TimeToThink = (timeToReach - jumps * duck.jumpTime) / jumps;
 
         ducks.Add(duck);
     }

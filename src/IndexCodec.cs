@@ -131,8 +131,8 @@ public static class IndexCodec
             {
                 // Rounds the count down to even; for 7 indices three pairs are decoded, then the
                 // last lone index.
-                int halfCount = (indexCount & 0xFFFFFE);
-                for (int j = 0; j < halfCount; j += 2)
+                int evenCount = (indexCount & 0xFFFFFE);
+                for (int j = 0; j < evenCount; j += 2)
                 {
                     int pair = (srcData[readPos] | (srcData[readPos + 1] << 8));
                     int b = srcData[readPos + 2];
@@ -146,7 +146,7 @@ public static class IndexCodec
                     int pair = (srcData[readPos] | (srcData[readPos + 1] << 8));
                     // Skips the padding byte written for the missing partner.
                     readPos += 3;
-                    indices[halfCount] = pair >> 4;
+                    indices[evenCount] = pair >> 4;
                 }
             }
 

@@ -91,18 +91,18 @@ public class ResultScreen : IScreen {
 	}
 
 	private void Repaint() {
-		int num = GamePlay.score;
+		int score = GamePlay.score;
 		bool isBestResult = GamePlay.isBestResult;
-		string text = SingletonMonoBehaviour<PlayerProfile>.instance.TopScore.ToString();
+		string topScore = SingletonMonoBehaviour<PlayerProfile>.instance.TopScore.ToString();
 		if (isBestResult) {
 			SoundManager.instance.PlaySfx2D(SoundEffect.MenuNewBestAppear);
 			SoundManager.instance.PlaySfx2D(SoundEffect.MenuClickShare);
 		}
 		bestResultRoot.SetActive(isBestResult);
 		normalResultRoot.SetActive(!isBestResult);
-		scoreTxt.text = num.ToString();
-		topScoreTxt.text = text;
-		bestScoreOnBestResultLabel.text = text;
+		scoreTxt.text = score.ToString();
+		topScoreTxt.text = topScore;
+		bestScoreOnBestResultLabel.text = topScore;
 		buttonManager.ActivateTopButton(!isBestResult);
 		RepaintTotalDistance();
 	}
@@ -110,31 +110,31 @@ public class ResultScreen : IScreen {
 	private void RepaintTotalDistance() {
 		// Once every milestone is reached, only the all-complete root is shown and none of the
 		// progress labels are updated.
-		bool flag = SingletonMonoBehaviour<PlayerTotalDistanceSettings>.instance.isAllComplete(SingletonMonoBehaviour<PlayerProfile>.instance.TotalScore);
-		distanceCompleteAllRoot.SetActive(flag);
-		distanceNotCompleteRoot.SetActive(!flag);
-		if (!flag) {
+		bool isAllComplete = SingletonMonoBehaviour<PlayerTotalDistanceSettings>.instance.isAllComplete(SingletonMonoBehaviour<PlayerProfile>.instance.TotalScore);
+		distanceCompleteAllRoot.SetActive(isAllComplete);
+		distanceNotCompleteRoot.SetActive(!isAllComplete);
+		if (!isAllComplete) {
 			// The first value is the total before this run and the second is the total after it.
 			// Different limits mean this run crossed a milestone. Example: total 900 before, run
 			// 200, total 1100 after; limits of 1000 and 2000 make active true.
-			ScoreInfo scoreInfo = new ScoreInfo(SingletonMonoBehaviour<PlayerProfile>.instance.TotalScore - GamePlay.score);
-			ScoreInfo scoreInfo2 = new ScoreInfo(SingletonMonoBehaviour<PlayerProfile>.instance.TotalScore);
-			bool active = !(scoreInfo.scoreLimit == scoreInfo2.scoreLimit);
+			ScoreInfo scoreInfoBefore = new ScoreInfo(SingletonMonoBehaviour<PlayerProfile>.instance.TotalScore - GamePlay.score);
+			ScoreInfo scoreInfoAfter = new ScoreInfo(SingletonMonoBehaviour<PlayerProfile>.instance.TotalScore);
+			bool active = !(scoreInfoBefore.scoreLimit == scoreInfoAfter.scoreLimit);
 			for (int i = 0; i < completeGO.Length; i++) {
 				completeGO[i].SetActive(active);
 			}
 			for (int j = 0; j < notCompleteGO.Length; j++) {
 				notCompleteGO[j].SetActive(!active);
 			}
-			nameLabel.text = scoreInfo.limitName;
-			remainLabel.text = string.Format(remainTextFormat, scoreInfo2.remainScore);
-			completeLabel.text = string.Format(completeTextFormat, scoreInfo.limitNextName);
-			nextLabel.text = string.Format(nextTextFormat, scoreInfo2.limitNextName);
-			nameNextLabel.text = scoreInfo.limitNextName;
+			nameLabel.text = scoreInfoBefore.limitName;
+			remainLabel.text = string.Format(remainTextFormat, scoreInfoAfter.remainScore);
+			completeLabel.text = string.Format(completeTextFormat, scoreInfoBefore.limitNextName);
+			nextLabel.text = string.Format(nextTextFormat, scoreInfoAfter.limitNextName);
+			nameNextLabel.text = scoreInfoBefore.limitNextName;
 			System.Text.StringBuilder stringBuilder = StringBuilderSingleton.NewString();
-			stringBuilder.Append(scoreInfo2.score);
+			stringBuilder.Append(scoreInfoAfter.score);
 			stringBuilder.Append("/");
-			stringBuilder.Append(scoreInfo2.scoreLimit);
+			stringBuilder.Append(scoreInfoAfter.scoreLimit);
 			distanceLabel.text = stringBuilder.ToString();
 			// After a crossed milestone the bar is shown full; otherwise it takes the distance
 			// widget's progress.
