@@ -161,7 +161,7 @@ public class CarSelectScreen : IScreen {
 
 		// One random-car item is created for the lifetime of the screen and added to the carousel
 		// on each enable.
-		randomCarItemInstance = ((Instantiate(randomCarItemPrefab) as Store3DItem).GetComponent<RandomCarItem>());
+		randomCarItemInstance = Instantiate(randomCarItemPrefab).GetComponent<RandomCarItem>();
 		randomCarItemName = randomCarItemPrefab.name;
 	}
 

@@ -114,9 +114,9 @@ public static class ColorsCodec
 
                 for (int i = 0; i < srcColors.Length; i++)
                 {
-                    ushort r = (ushort)rbTable[srcColors[i].r];
-                    ushort g = (ushort)gTable[srcColors[i].g];
-                    ushort b = (ushort)rbTable[srcColors[i].b];
+                    ushort r = rbTable[srcColors[i].r];
+                    ushort g = gTable[srcColors[i].g];
+                    ushort b = rbTable[srcColors[i].b];
                     // Layout is red in bits 11-15, green 5-10, blue 0-4; BinaryWriter stores it
                     // little-endian.
                     ushort encodedColor = (ushort)((r << 11) | (g << 5) | b);

@@ -19,7 +19,7 @@ public class DonutsTweener : UITweener {
 	[HideInInspector]public int to;
 
 	protected override void OnUpdate(float factor, bool isFinished) {
-		int res = (int)(((float)from) * (1.0f - factor) + ((float)to) * factor);
+		int res = (int)(from * (1.0f - factor) + to * factor);
 
 		// The tick sound plays only on frames where the shown number goes up.
 		if(res > value) {

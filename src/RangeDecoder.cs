@@ -11,12 +11,12 @@ public class RangeDecoder
         // for a span of 8 and 16 bits the factor is 1/8192.
         var valueRange = (uint)(Mathf.RoundToInt(maxVal) - Mathf.RoundToInt(minVal));
 
-        factor = 1f / (((1 << bitCount) / (long)(ulong)valueRange));
+        factor = 1f / ((1 << bitCount) / valueRange);
         offset = minVal;
     }
 
     public float Decode(uint val)
     {
-        return (float)val * factor + offset;
+        return val * factor + offset;
     }
 }

@@ -11,7 +11,7 @@ public class RangeEncoder
 
         // For a span of 8 and 16 bits the factor is 8192 steps per unit; a span of zero divides by
         // zero.
-        factor = ((1 << bitCount) / (long)(ulong)valueRange);
+        factor = (1 << bitCount) / valueRange;
         offset = minVal;
     }
 

@@ -137,7 +137,7 @@ public class ScreenController : SingletonMonoBehaviour<ScreenController>
         {
             InstantiateScreen(item);
         }
-        _widgets = Instantiate(_widgetsPrefab) as GameObject;
+        _widgets = Instantiate(_widgetsPrefab);
         _widgets.transform.parent = transform;
         if (_widgets.GetComponentInChildren<Camera>())
             _widgets.GetComponentInChildren<Camera>().enabled = false;
@@ -168,7 +168,7 @@ public class ScreenController : SingletonMonoBehaviour<ScreenController>
     {
         // Starts inactive and is activated only when selected. Adding the same prefab or name
         // twice throws from Dictionary.Add.
-        var instance = Instantiate(prefab) as IScreen;
+        var instance = Instantiate(prefab);
         instance.gameObject.SetActive(false);
         instance.transform.parent = transform;
         _prefabToInstance.Add(prefab, instance);

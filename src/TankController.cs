@@ -93,7 +93,7 @@ public class TankController : MonoBehaviour
         _cachedCarController = GetComponent<CarController>();
         _cachedRenderers = GetComponentsInChildren<Renderer>();
 
-        GameObject audioSourceObject = Instantiate(audioSourcePrefab) as GameObject;
+        GameObject audioSourceObject = Instantiate(audioSourcePrefab);
         audioSourceObject.transform.parent = transform;
         audioSource = audioSourceObject.GetComponent<AudioSource>();
     }
