@@ -16,8 +16,6 @@ public class ChooseLanguageScreen : IScreen
 		public LocaleContainer.Lang language;
 	}
 
-	private static Action<OptionalLanguage> es;
-
 	private void Awake()
 	{
 		foreach (var item in languageToggles)

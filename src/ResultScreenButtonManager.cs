@@ -29,12 +29,8 @@ public class ResultScreenButtonManager : MonoBehaviour {
         var middlePriority = middleButton.ActiveHighestPriorityButton(priority + 1);
         // If the middle slot finds nothing, it returns its start value, so the bottom slot begins
         // one type after that.
-        var bottomPriority = bottomButton.ActiveHighestPriorityButton(middlePriority + 1);
+        bottomButton.ActiveHighestPriorityButton(middlePriority + 1);
       
-        topFx = false;
-        middleFX = false;
-        bottomFX = false;
-
         // Only the highest clickable slot pulses.
         topFx = topButton.isClickable;
         middleFX = !topFx && middleButton.isClickable;
@@ -58,9 +54,8 @@ public class ResultScreenButtonManager : MonoBehaviour {
     /// After sharing, the highlight moves to restart, but only if no slot is clickable.
     /// </summary>
     void OnShareClick() {
-        var containersInactive = allContainersInactive;
         animatorFXShareButton.SetBool("onselect", false);
-        animatorFXRestartButton.SetBool("onselect", containersInactive);
+        animatorFXRestartButton.SetBool("onselect", allContainersInactive);
     }
     
     private void OnEnable() {
