@@ -57,7 +57,7 @@ public class DucksRoadEventManager : RoadEventManagerAbstract
     private void Start()
     {
         // With a lane width of 4 the ducks start at X = +/-10.
-        offsetToCenter = SingletonMonoBehaviour<Road>.instance.LaneWidth * 5 / 2;
+        offsetToCenter = SingletonMonoBehaviour<Road>.instance.LaneWidth * Road.LaneCount / 2;
     }
 
     protected override void OnEventStart()

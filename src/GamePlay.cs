@@ -16,7 +16,6 @@ public class GamePlay : SingletonMonoBehaviour<GamePlay>
         GameOver
     }
 
-    private const int LaneCount = 5;
     private const int PlayerLane = 2;
     private const float LaneSwitchTime = 0.5f;
 
@@ -123,7 +122,7 @@ public class GamePlay : SingletonMonoBehaviour<GamePlay>
         {
             Traffic car = Instantiate(_trafficPrefabs[UnityEngine.Random.Range(0, _trafficPrefabs.Count)]);
             car.transform.position = new Vector3(0, 0, _trafficDistance + point.place * _carPlaceLength);
-            PlaceCar(car.GetComponent<CarController>(), point.lane % LaneCount);
+            PlaceCar(car.GetComponent<CarController>(), point.lane % Road.LaneCount);
             _traffic.Add(car);
         }
     }

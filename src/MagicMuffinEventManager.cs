@@ -63,7 +63,7 @@ public class MagicMuffinEventManager : RoadEventManagerAbstract
         muffin = GameObjectPool.Create(muffinPrefab);
 
         // Any of five lanes, 0 to 4.
-        int lineIndex = Random.Range(0, 5);
+        int lineIndex = Random.Range(0, Road.LaneCount);
 
         float posX = SingletonMonoBehaviour<Road>.instance.GetLaneOffset(lineIndex);
         float playerZ = GamePlay.playerCar.transform.position.z;

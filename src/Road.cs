@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Road : SingletonMonoBehaviour<Road>
 {
-    private const int LaneCount = 5;
+    public const int LaneCount = 5;
 
     [SerializeField]
     private float _laneWidth = 4;

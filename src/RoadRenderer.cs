@@ -8,7 +8,7 @@ public class RoadRenderer : SingletonMonoBehaviour<RoadRenderer>
     /// <summary>
     /// One slot per road lane, five in all.
     /// </summary>
-    private readonly RoadLaneEffect[] _laneEffects = new RoadLaneEffect[5];
+    private readonly RoadLaneEffect[] _laneEffects = new RoadLaneEffect[Road.LaneCount];
 
     [SerializeField]
     private float _curveFactor;

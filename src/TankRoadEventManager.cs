@@ -7,7 +7,7 @@ public class TankRoadEventManager : RoadEventManagerAbstract
     /// <summary>
     /// One slot per road lane, five in all.
     /// </summary>
-    private readonly RoadLaneEffect[] _activeRoadLineEffects = new RoadLaneEffect[5];
+    private readonly RoadLaneEffect[] _activeRoadLineEffects = new RoadLaneEffect[Road.LaneCount];
 
     [SerializeField]
     private TankController _tankPrefab;
