@@ -7,7 +7,7 @@ using Debug = UnityEngine.Debug;
 using Xunit;
 
 /// <summary>
-/// Job 9: the car select carousel, selecting, buying (with and without enough donuts), the random
+/// The car select carousel, selecting, buying (with and without enough donuts), the random
 /// item and the loading popup. Items: 0 random, 1 Car1 (unlocked), 2 Car2 (100), 3 Car3 (5000).
 /// </summary>
 public class CarSelectTests
